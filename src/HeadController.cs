@@ -45,6 +45,7 @@ public class HeadController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        FollowMouse();
         ControlJaw();
     }
 
