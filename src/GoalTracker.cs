@@ -28,8 +28,7 @@ public class GoalTracker : MonoBehaviour
     }
 
     void setScore() {
-        string outtext = score + "/7";
-        counterText.text = outtext;
+        counterText.text = score + "/7";
     }
 
     public void scorePiece() {
