@@ -9,19 +9,19 @@ public class JawTrigger : MonoBehaviour
     private Collider2D foundItem = null;
     private GameObject item = null;
 
-    private void OnTriggerEnter2D(Collider2D item)
+    private void OnTriggerEnter2D(Collider2D other)
     {
         // Remembers only the most recent Hedge collider, and any Hedge leaving clears it even if
         // another is still inside.
-        if (item.tag == "Hedge")
+        if (other.tag == "Hedge")
         {
-            foundItem = item;
+            foundItem = other;
         }
 
     }
-    private void OnTriggerExit2D(Collider2D item)
+    private void OnTriggerExit2D(Collider2D other)
     {
-        if (item.tag == "Hedge")
+        if (other.tag == "Hedge")
         {
             foundItem = null;
         }
